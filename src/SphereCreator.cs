@@ -27,6 +27,11 @@ public class SphereCreator : MonoBehaviour {
 	void Start() {
 		int imgHeight = 7200;
 		int imgWidth = imgHeight / 2;
+		readBlenderData (imgWidth, imgHeight);
+		readSvgData (imgWidth, imgHeight);
+		checkPotentialEdges ();
+		addFaces ();
+		writeOutputData (imgWidth, imgHeight);
 	}
 
 

@@ -24,10 +24,9 @@ public class VolumeTerrain
 		{
 			for(int j = 0 ; j < Constants.GRIDE_SIZE ; j++)
 			{
-				// Steps are span / GRIDE_SIZE, so the last row and column stop one step short of
-				// maxX and maxY.
-				float x = GameController.minX + i * (GameController.maxX - GameController.minX) / Constants.GRIDE_SIZE;
-				float y = GameController.minY + j * (GameController.maxY - GameController.minY) / Constants.GRIDE_SIZE;
+				// Steps are span / (GRIDE_SIZE - 1), so the last row and column reach maxX and maxY.
+				float x = GameController.minX + i * (GameController.maxX - GameController.minX) / (Constants.GRIDE_SIZE - 1);
+				float y = GameController.minY + j * (GameController.maxY - GameController.minY) / (Constants.GRIDE_SIZE - 1);
 				float z = GameController.altitudeAt(new GameVertex(x, y));
 				// Height is stored on negative z.
 				vertices.Add (new Vector3(x, y, -z));

@@ -1,11 +1,9 @@
-using Behaviour.SupportTypes;
-
 /// <summary>
 /// Holds no state or shared logic; subclasses implement every member.
 /// </summary>
 public abstract class Waypoint {
 
-    public abstract Vertex getVertex();
+    public abstract GameVertex getVertex();
     public abstract bool isTooFar();
     public abstract bool isValid();
     public abstract void resetInfo();

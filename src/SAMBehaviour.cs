@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class SAMBehaviour : MonoBehaviour
+{
+    public Class missile;
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class SingleLaunchBehaviour : MonoBehaviour
+{
+    public DeployedUnit stored;
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class ToolTip : MonoBehaviour
+{
+    public string text = "";
+}
