@@ -91,7 +91,7 @@ public static class Host
     }
 
     /// <summary>
-    /// Runs one command; each one but `show` and `axis` ends with a frame, as a click would.
+    /// Runs one command; a click, a selection or a pointer move ends with a frame.
     /// </summary>
     public static void command(string line, TextWriter output)
     {
@@ -100,8 +100,8 @@ public static class Host
         switch (words[0])
         {
             case "frames":
-                for (int i = int.Parse(words[1]); i > 1; i--) frame();
-                break;
+                for (int i = int.Parse(words[1]); i > 0; i--) frame();
+                return;
             case "axis":
                 Input.SetAxis(words[1], float.Parse(words[2], CultureInfo.InvariantCulture));
                 return;

@@ -5,17 +5,23 @@ using Xunit;
 
 public class SphereTests : SceneTest
 {
+    // A square of two triangles and its five edges, with one outline; returns what SphereCreator
+    // writes.
+    private static string[] sphereCreator(string path)
+    {
+        File.WriteAllText("D:\\blenderData.txt", "0 0\n1 0\n1 1\n0 1\n#\n0 1\n1 2\n2 3\n3 0\n0 2\n#\n0 1 2\n0 2 3\n");
+        Directory.CreateDirectory("Assets/Resources/Sphere");
+        File.WriteAllText("Assets/Resources/Sphere/heightVectorSample.svg", "<svg>\n  <path\n       d=\"" + path + "\"\n  />\n</svg>\n");
+        Host.build("SphereCreator");
+        return File.ReadAllText("D:\\outputData.txt").Split('#');
+    }
+
     [Fact]
     public void sphereCreatorWritesVerticesEdgesAndFaces()
     {
-        // A square of two triangles; the outline lies inside the triangle 0 1 2.
-        File.WriteAllText("D:\\blenderData.txt", "0 0\n1 0\n1 1\n0 1\n#\n0 1\n1 2\n2 3\n3 0\n0 2\n#\n0 1 2\n0 2 3\n");
-        Directory.CreateDirectory("Assets/Resources/Sphere");
-        File.WriteAllText("Assets/Resources/Sphere/heightVectorSample.svg", "<svg>\n  <path\n       d=\"m 2000,1000 l 500,0 c 0,100 0,200 0,500 z\"\n  />\n</svg>\n");
-        Host.build("SphereCreator");
-
+        // The outline lies inside the triangle 0 1 2.
+        string[] parts = sphereCreator("m 2000,1000 l 500,0 c 0,100 0,200 0,500 z");
         Assert.Equal("done", File.ReadAllText("D:\\status.txt"));
-        string[] parts = File.ReadAllText("D:\\outputData.txt").Split('#');
         string[] vertices = parts[0].Trim().Split('\n');
         Assert.Equal(7, vertices.Length);
         Assert.Equal((2500f / 3600 * 2 * Mathf.PI) + " " + (1500f / 7200 * Mathf.PI), vertices[6]);
@@ -30,13 +36,8 @@ public class SphereTests : SceneTest
     [Fact]
     public void anOriginalEdgeCrossingAnOutlineIsDropped()
     {
-        File.WriteAllText("D:\\blenderData.txt", "0 0\n1 0\n1 1\n0 1\n#\n0 1\n1 2\n2 3\n3 0\n0 2\n#\n0 1 2\n0 2 3\n");
-        Directory.CreateDirectory("Assets/Resources/Sphere");
         // This outline crosses the diagonal 0 2.
-        File.WriteAllText("Assets/Resources/Sphere/heightVectorSample.svg", "\n       d=\"M 1000,1000 L 3000,3000 L 1000,3000 z\"\n");
-        Host.build("SphereCreator");
-
-        string[] edges = File.ReadAllText("D:\\outputData.txt").Split('#')[1].Trim().Split('\n');
+        string[] edges = sphereCreator("M 1000,1000 L 3000,3000 L 1000,3000 z")[1].Trim().Split('\n');
         Assert.DoesNotContain("0 2", edges);
         Assert.Contains("0 1", edges);
     }
