@@ -212,13 +212,13 @@ public class BattleTests : BattleScene
     [Fact]
     public void volumeTerrainFollowsTheHeightMapToItsEdges()
     {
-        // Land (no blue) rising with x, red = x.
-        image("Assets/Resources/Map/heightMap.png", 64, 32, (x, y) => System.Drawing.Color.FromArgb(x * 4, 0, 0));
+        // The image's top row is land (no blue) rising with x; the rest is sea.
+        image("Assets/Resources/Map/heightMap.png", 64, 32, (x, y) => System.Drawing.Color.FromArgb(x * 4, 0, y == 0 ? 0 : 255));
         Host.build("battle");
         Vector3[] vertices = UnityEngine.SceneManagement.SceneManager.GetActiveScene().GetRootGameObjects().Single(g => g.GetComponent<MeshCollider>() != null).GetComponent<MeshFilter>().mesh.vertices;
         Assert.Equal(Constants.GRIDE_SIZE * Constants.GRIDE_SIZE, vertices.Length);
         Assert.Equal(new Vector3(63, 31, -252 / 255f), vertices.Last());
         Assert.Equal(new Vector3(0, 0, 0), vertices[0]);
-        Assert.Equal(-GameController.altitudeAt(new GameVertex(vertices[1000].x, vertices[1000].y)), vertices[1000].z);
+        Assert.Equal(new Vector3(32, 31, -128 / 255f), vertices[32 * Constants.GRIDE_SIZE + 63]);
     }
 }
