@@ -4,8 +4,8 @@ public class DiscreteMapGenerator : MonoBehaviour {
 
 	// Use this for initialization
 	void Start () {
-		System.Drawing.Bitmap heightMap = new System.Drawing.Bitmap ("D:/finalHeightMap.png");
-		System.Drawing.Bitmap finalMap = new System.Drawing.Bitmap (heightMap.Width, heightMap.Height);
+		using System.Drawing.Bitmap heightMap = new System.Drawing.Bitmap ("D:/finalHeightMap.png");
+		using System.Drawing.Bitmap finalMap = new System.Drawing.Bitmap (heightMap.Width, heightMap.Height);
 		for (int x = 0; x < heightMap.Width; x++) {
 			for (int y = 0; y < heightMap.Height; y++) {
 				System.Drawing.Color pix = heightMap.GetPixel (x, y);

@@ -22,7 +22,7 @@ public class GameController : MonoBehaviour
     {
         // The game area is the height map's pixels.
         heightMap = new Texture2D(2, 2);
-        heightMap.LoadImage(File.ReadAllBytes("Assets/Resources/Map/heightMap.png"));
+        heightMap.LoadImage(File.ReadAllBytes(Path.Combine(Application.streamingAssetsPath, "Map/heightMap.png")));
         minX = 0;
         minY = 0;
         maxX = heightMap.width - 1;

@@ -6,7 +6,7 @@ public class HeightMapGenerator : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 		// Resamples the source map and a 4 by 4 grid of tiles into one 8192 by 4096 image.
-		System.Drawing.Bitmap originalMap = new System.Drawing.Bitmap ("D:/heightmap5.jpg");
+		using System.Drawing.Bitmap originalMap = new System.Drawing.Bitmap ("D:/heightmap5.jpg");
 
 		int R = 4, C = 4;
 
@@ -22,7 +22,7 @@ public class HeightMapGenerator : MonoBehaviour {
 		// One pixel row less than the tile height is used per tile.
 		int height = scaleMaps [0, 0].Height-1;
 
-		System.Drawing.Bitmap finalMap = new System.Drawing.Bitmap (8192, 4096);
+		using System.Drawing.Bitmap finalMap = new System.Drawing.Bitmap (8192, 4096);
 		for (int width1 = 0; width1 < finalMap.Width; width1++) {
 			for (int height1 = 0; height1 < finalMap.Height; height1++) {
 				float x = (float) width1 / (float) finalMap.Width;
@@ -51,6 +51,8 @@ public class HeightMapGenerator : MonoBehaviour {
 			}
 		}
 		finalMap.Save ("D:/finalHeightMap.png");
+		foreach (Bitmap scaleMap in scaleMaps)
+			scaleMap.Dispose ();
 	}
 
 }

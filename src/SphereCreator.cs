@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Text.RegularExpressions;
 using UnityEngine;
@@ -49,8 +50,8 @@ public class SphereCreator : MonoBehaviour {
 				continue;
 			}
 			if (iterator == 0) {
-				float x = float.Parse (parsedLine [0]);
-				float y = float.Parse (parsedLine [1]);
+				float x = float.Parse (parsedLine [0], CultureInfo.InvariantCulture);
+				float y = float.Parse (parsedLine [1], CultureInfo.InvariantCulture);
 				vertices.Add (new GameVertex (x * width, y * height));
 			} else if (iterator == 1) {
 				int v1 = int.Parse (parsedLine [0]);
@@ -99,8 +100,9 @@ public class SphereCreator : MonoBehaviour {
 			{
 				currentCommand = splitted [i];
 				// Skips past the command letter, so the number after it is read as the first
-				// value.
-				i++;
+				// value; z has no value, so the next command letter is read at once.
+				if (currentCommand != "z" && currentCommand != "Z")
+					i++;
 				afterCommand = true;
 			}
 			else
@@ -110,9 +112,9 @@ public class SphereCreator : MonoBehaviour {
 
 			if (currentCommand == "m" || currentCommand == "M" || currentCommand == "l" || currentCommand == "L") {
 				Debug.Assert(!afterCommand || i == 1 || currentCommand == "l" || currentCommand == "L");
-				float firstX = float.Parse (splitted [i]);
+				float firstX = float.Parse (splitted [i], CultureInfo.InvariantCulture);
 				i++;
-				float firstY = float.Parse (splitted [i]);
+				float firstY = float.Parse (splitted [i], CultureInfo.InvariantCulture);
 				if (currentCommand == "m" || currentCommand == "l") {
 					previousPoint = new Tuple<float, float> (previousPoint._1 + firstX, previousPoint._2 + firstY);
 				} else {
@@ -124,9 +126,9 @@ public class SphereCreator : MonoBehaviour {
 				i++;
 				i++;
 				i++;
-				float lastX = float.Parse (splitted [i]);
+				float lastX = float.Parse (splitted [i], CultureInfo.InvariantCulture);
 				i++;
-				float lastY = float.Parse (splitted [i]);
+				float lastY = float.Parse (splitted [i], CultureInfo.InvariantCulture);
 
 				if (currentCommand == "c") {
 					previousPoint = new Tuple<float, float> (previousPoint._1 + lastX, previousPoint._2 + lastY);
@@ -316,7 +318,7 @@ public class SphereCreator : MonoBehaviour {
 			// pi down the height.
 			float phi = v.x() / width * 2 * Mathf.PI;
 			float theta = v.y() / height * Mathf.PI;
-			str += phi + " " + theta + "\n";
+			str += phi.ToString (CultureInfo.InvariantCulture) + " " + theta.ToString (CultureInfo.InvariantCulture) + "\n";
 		}
 		str += "#\n";
 		foreach(Tuple<int, int> e in finalEdges) {

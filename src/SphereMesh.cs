@@ -21,7 +21,7 @@ public class SphereMesh : MonoBehaviour
 
     public void init(int startIdx, int endIdx, Mesh originalMesh)
     {
-        string path = "Assets/Resources/Sphere/colorMap.png";
+        string path = Path.Combine(Application.streamingAssetsPath, "Sphere/colorMap.png");
         // The map texture is static and loaded only once, then shared by every piece; the
         // 7200x3600 size is replaced by LoadImage with the file's real size.
         if (heightmap == null)
@@ -70,7 +70,13 @@ public class SphereMesh : MonoBehaviour
                 // The clamp keeps Acos defined when a unit-sphere y lies slightly outside [-1, 1].
                 float V = Mathf.Acos(Mathf.Clamp(newVertices[i + j].y, -1, 1));
                 // je crée la moyenne, car le pixel est sur une grande surface, mais on ne veut pas non plus subdiviser indéfiniment !
-                sumU += (Mathf.PI / 2 + U) / (2 * Mathf.PI);
+                // A corner more than half a turn from the ones before it is moved by a whole turn,
+                // so a triangle across the seam, where u wraps from 1.25 to 0.25, averages on its
+                // own side.
+                float u = (Mathf.PI / 2 + U) / (2 * Mathf.PI);
+                if (j > 0 && u - sumU / j > 0.5f) u -= 1;
+                if (j > 0 && sumU / j - u > 0.5f) u += 1;
+                sumU += u;
                 sumV += (Mathf.PI - V) / (Mathf.PI);
             }
 
@@ -126,7 +132,7 @@ public class SphereMesh : MonoBehaviour
             }
         }
 
-        File.WriteAllBytes("Assets/Resources/Sphere/colorMap.png", newMap.EncodeToPNG());
+        File.WriteAllBytes(Path.Combine(Application.streamingAssetsPath, "Sphere/colorMap.png"), newMap.EncodeToPNG());
     }
 
     private void createAllAngles(int width, int height)
@@ -362,7 +368,7 @@ public class SphereMesh : MonoBehaviour
         {
             // OBJ indices are 1-based. Each face joins point i to point i+1, and the modulo closes
             // the last face back to the first pair; with 3 points, i = 2 gives the face 5 6 2 1.
-            text += "f " + (2 * i + 1) + "// " + (2 * i + 2) + "// " + ((2 * i + 3) % (2 * list.Count) + 1) + "// " + ((2 * i + 2) % (2 * list.Count) + 1) + "//\n";
+            text += "f " + (2 * i + 1) + " " + (2 * i + 2) + " " + ((2 * i + 3) % (2 * list.Count) + 1) + " " + ((2 * i + 2) % (2 * list.Count) + 1) + "\n";
         }
 
         File.WriteAllText("Assets/Resources/Sphere/" + file, text);

@@ -9,11 +9,11 @@ public class TerrainMapGenerator : MonoBehaviour
 
         // Offline map build: sea pixels (B ≠ 0) are copied unchanged, while land pixels become
         // red, green or blue according to the climate map.
-        System.Drawing.Bitmap map = new System.Drawing.Bitmap("D:/finalHeightMap.png");
-        System.Drawing.Bitmap koppen = new System.Drawing.Bitmap("D:/koppen.png");
-        System.Drawing.Bitmap terrainChart = new System.Drawing.Bitmap("D:/terrainChart.png");
+        using System.Drawing.Bitmap map = new System.Drawing.Bitmap("D:/finalHeightMap.png");
+        using System.Drawing.Bitmap koppen = new System.Drawing.Bitmap("D:/koppen.png");
+        using System.Drawing.Bitmap terrainChart = new System.Drawing.Bitmap("D:/terrainChart.png");
 
-        System.Drawing.Bitmap newMap = new System.Drawing.Bitmap(map.Width, map.Height);
+        using System.Drawing.Bitmap newMap = new System.Drawing.Bitmap(map.Width, map.Height);
         for (int i = 0; i < map.Width; i++)
         {
             for (int j = 0; j < map.Height; j++)

@@ -11,7 +11,7 @@ public abstract class BattleScene : SceneTest
 {
     protected BattleScene()
     {
-        image("Assets/Resources/Map/heightMap.png", 256, 256, (x, y) => System.Drawing.Color.White);
+        image("Assets/StreamingAssets/Map/heightMap.png", 256, 256, (x, y) => System.Drawing.Color.White);
         Host.build("battle");
     }
 
@@ -213,7 +213,7 @@ public class BattleTests : BattleScene
     public void volumeTerrainFollowsTheHeightMapToItsEdges()
     {
         // The image's top row is land (no blue) rising with x; the rest is sea.
-        image("Assets/Resources/Map/heightMap.png", 64, 32, (x, y) => System.Drawing.Color.FromArgb(x * 4, 0, y == 0 ? 0 : 255));
+        image("Assets/StreamingAssets/Map/heightMap.png", 64, 32, (x, y) => System.Drawing.Color.FromArgb(x * 4, 0, y == 0 ? 0 : 255));
         Host.build("battle");
         Vector3[] vertices = UnityEngine.SceneManagement.SceneManager.GetActiveScene().GetRootGameObjects().Single(g => g.GetComponent<MeshCollider>() != null).GetComponent<MeshFilter>().mesh.vertices;
         Assert.Equal(Constants.GRIDE_SIZE * Constants.GRIDE_SIZE, vertices.Length);

@@ -8,7 +8,7 @@ public class GlobeTests : SceneTest
     public GlobeTests()
     {
         // Blue (sea) on the left half of the map, green (land) on the right.
-        image("Assets/Resources/Sphere/colorMap.png", 64, 32, (x, y) => x < 32 ? System.Drawing.Color.Blue : System.Drawing.Color.Lime);
+        image("Assets/StreamingAssets/Sphere/colorMap.png", 64, 32, (x, y) => x < 32 ? System.Drawing.Color.Blue : System.Drawing.Color.Lime);
         Host.build("globe");
     }
 

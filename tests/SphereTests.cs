@@ -34,6 +34,14 @@ public class SphereTests : SceneTest
     }
 
     [Fact]
+    public void aMoveAfterACloseIsRead()
+    {
+        string[] vertices = sphereCreator("M 2000,1000 L 2500,1000 L 2500,1500 z M 2600,1600 L 2100,1600 z")[0].Trim().Split('\n');
+        Assert.Equal(9, vertices.Length);
+        Assert.Equal((2600f / 3600 * 2 * Mathf.PI) + " " + (1600f / 7200 * Mathf.PI), vertices[7]);
+    }
+
+    [Fact]
     public void anOriginalEdgeCrossingAnOutlineIsDropped()
     {
         // This outline crosses the diagonal 0 2.

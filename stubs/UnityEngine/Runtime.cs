@@ -43,6 +43,10 @@ namespace UnityEngine
 
     public static class Application
     {
+        // As in Unity's editor, the project's Assets/StreamingAssets, here under the working
+        // directory.
+        public static string streamingAssetsPath { get { return "Assets/StreamingAssets"; } }
+
         // As in Unity's editor, a quit request is only logged.
         public static void Quit()
         {
