@@ -41,23 +41,23 @@ public class SphereCreator : MonoBehaviour {
 	/// then edges, then triangles.
 	/// </summary>
 	void readBlenderData(int width, int height) {
-		string[] stringVertices = File.ReadAllLines ("D:\\blenderData.txt");
-		int iterator = 0;
-		for (int i = 0; i < stringVertices.Length; i++) {
-			string[] parsedLine = stringVertices [i].Split (' ');
+		string[] lines = File.ReadAllLines ("D:\\blenderData.txt");
+		int section = 0;
+		for (int i = 0; i < lines.Length; i++) {
+			string[] parsedLine = lines [i].Split (' ');
 			if (parsedLine [0] == "#") {
-				iterator++;
+				section++;
 				continue;
 			}
-			if (iterator == 0) {
+			if (section == 0) {
 				float x = float.Parse (parsedLine [0], CultureInfo.InvariantCulture);
 				float y = float.Parse (parsedLine [1], CultureInfo.InvariantCulture);
 				vertices.Add (new GameVertex (x * width, y * height));
-			} else if (iterator == 1) {
+			} else if (section == 1) {
 				int v1 = int.Parse (parsedLine [0]);
 				int v2 = int.Parse (parsedLine [1]);
 				originalEdges.add (new Tuple<int, int> (v1, v2));
-			} else if (iterator == 2) {
+			} else if (section == 2) {
 				int v1 = int.Parse (parsedLine [0]);
 				int v2 = int.Parse (parsedLine [1]);
 				int v3 = int.Parse (parsedLine [2]);
@@ -253,8 +253,8 @@ public class SphereCreator : MonoBehaviour {
 	}
 
 	void insertEdgeInVertex(int edgeIdx, Vector vec, int vertexIdx) {
-		Vector v1minus1 = new Vector (1, 0, 0);
-		float angle = vec.angle (v1minus1);
+		Vector xAxis = new Vector (1, 0, 0);
+		float angle = vec.angle (xAxis);
 
 		int faceIt = 0;
 		for (faceIt = 0; faceIt < edgesFromVertices [vertexIdx].Count; faceIt++) {
@@ -278,18 +278,18 @@ public class SphereCreator : MonoBehaviour {
 			return;
 		
 		List<int> faceToAdd = new List<int> ();
-		int currentEgde = edgeIdx;
+		int currentEdge = edgeIdx;
 
 		do {
 			if (direction == 0) {
-				assert (!rightDone.contains (currentEgde));
-				rightDone.add (currentEgde);
+				assert (!rightDone.contains (currentEdge));
+				rightDone.add (currentEdge);
 			} else {
-				assert (!leftDone.contains (currentEgde));
-				leftDone.add (currentEgde);
+				assert (!leftDone.contains (currentEdge));
+				leftDone.add (currentEdge);
 			}
-			int edgeVertex = direction == 0 ? finalEdges [currentEgde]._2 : finalEdges [currentEgde]._1;
-			int newEdge = edgesFromVertices [edgeVertex].FindIndex (t => t._1 == currentEgde) + 1;
+			int edgeVertex = direction == 0 ? finalEdges [currentEdge]._2 : finalEdges [currentEdge]._1;
+			int newEdge = edgesFromVertices [edgeVertex].FindIndex (t => t._1 == currentEdge) + 1;
 			newEdge %= edgesFromVertices [edgeVertex].Count;
 			newEdge = edgesFromVertices [edgeVertex] [newEdge]._1;
 			// The next edge is followed away from the vertex just reached, so the direction is
@@ -299,10 +299,10 @@ public class SphereCreator : MonoBehaviour {
 			} else {
 				direction = 1;
 			}
-			currentEgde = newEdge;
+			currentEdge = newEdge;
 			
 			faceToAdd.Add (edgeVertex);
-		} while(currentEgde != edgeIdx);
+		} while(currentEdge != edgeIdx);
 		// A face that repeats a vertex is dropped.
 		foreach (int vertexId in faceToAdd) {
 			if (faceToAdd.FindAll (id => id == vertexId).Count > 1)
