@@ -1,5 +1,5 @@
 public static class Constants
 {
     // Vertices per side of the terrain grid.
-    public const int GRIDE_SIZE = 64;
+    public const int GRID_SIZE = 64;
 }

@@ -20,32 +20,32 @@ public class VolumeTerrain
 		List<Vector3> vertices = new List<Vector3> ();
 		List<int> triangles = new List<int> ();
 
-		for(int i = 0 ; i < Constants.GRIDE_SIZE; i++)
+		for(int i = 0 ; i < Constants.GRID_SIZE; i++)
 		{
-			for(int j = 0 ; j < Constants.GRIDE_SIZE ; j++)
+			for(int j = 0 ; j < Constants.GRID_SIZE ; j++)
 			{
-				// Steps are span / (GRIDE_SIZE - 1), so the last row and column reach maxX and maxY.
-				float x = GameController.minX + i * (GameController.maxX - GameController.minX) / (Constants.GRIDE_SIZE - 1);
-				float y = GameController.minY + j * (GameController.maxY - GameController.minY) / (Constants.GRIDE_SIZE - 1);
+				// Steps are span / (GRID_SIZE - 1), so the last row and column reach maxX and maxY.
+				float x = GameController.minX + i * (GameController.maxX - GameController.minX) / (Constants.GRID_SIZE - 1);
+				float y = GameController.minY + j * (GameController.maxY - GameController.minY) / (Constants.GRID_SIZE - 1);
 				float z = GameController.altitudeAt(new GameVertex(x, y));
 				// Height is stored on negative z.
 				vertices.Add (new Vector3(x, y, -z));
 			}
 		}
 
-		for(int i = 0 ; i < Constants.GRIDE_SIZE-1; i++)
+		for(int i = 0 ; i < Constants.GRID_SIZE-1; i++)
 		{
-			for(int j = 0; j < Constants.GRIDE_SIZE-1 ; j++)
+			for(int j = 0; j < Constants.GRID_SIZE-1 ; j++)
 			{
-				// Each grid cell gives two triangles; index = i * GRIDE_SIZE + j matches the order
+				// Each grid cell gives two triangles; index = i * GRID_SIZE + j matches the order
 				// vertices were added.
-				triangles.Add (i * Constants.GRIDE_SIZE + j);
-				triangles.Add (i * Constants.GRIDE_SIZE + j + 1);
-				triangles.Add ((i+1) * Constants.GRIDE_SIZE + j);
+				triangles.Add (i * Constants.GRID_SIZE + j);
+				triangles.Add (i * Constants.GRID_SIZE + j + 1);
+				triangles.Add ((i+1) * Constants.GRID_SIZE + j);
 
-				triangles.Add ((i+1) * Constants.GRIDE_SIZE + j + 1);
-				triangles.Add ((i+1) * Constants.GRIDE_SIZE + j);
-				triangles.Add (i * Constants.GRIDE_SIZE + j + 1);
+				triangles.Add ((i+1) * Constants.GRID_SIZE + j + 1);
+				triangles.Add ((i+1) * Constants.GRID_SIZE + j);
+				triangles.Add (i * Constants.GRID_SIZE + j + 1);
 			}
 		}
 

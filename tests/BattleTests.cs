@@ -216,9 +216,9 @@ public class BattleTests : BattleScene
         image("Assets/StreamingAssets/Map/heightMap.png", 64, 32, (x, y) => System.Drawing.Color.FromArgb(x * 4, 0, y == 0 ? 0 : 255));
         Host.build("battle");
         Vector3[] vertices = UnityEngine.SceneManagement.SceneManager.GetActiveScene().GetRootGameObjects().Single(g => g.GetComponent<MeshCollider>() != null).GetComponent<MeshFilter>().mesh.vertices;
-        Assert.Equal(Constants.GRIDE_SIZE * Constants.GRIDE_SIZE, vertices.Length);
+        Assert.Equal(Constants.GRID_SIZE * Constants.GRID_SIZE, vertices.Length);
         Assert.Equal(new Vector3(63, 31, -252 / 255f), vertices.Last());
         Assert.Equal(new Vector3(0, 0, 0), vertices[0]);
-        Assert.Equal(new Vector3(32, 31, -128 / 255f), vertices[32 * Constants.GRIDE_SIZE + 63]);
+        Assert.Equal(new Vector3(32, 31, -128 / 255f), vertices[32 * Constants.GRID_SIZE + 63]);
     }
 }
