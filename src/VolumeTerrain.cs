@@ -12,10 +12,10 @@ public class VolumeTerrain
 	{
 		GameObject terrain = new GameObject ();
 
-		MeshRenderer meshRenderer = terrain.AddComponent (typeof(MeshRenderer)) as MeshRenderer;
+		MeshRenderer meshRenderer = terrain.AddComponent<MeshRenderer> ();
 		meshRenderer.enabled = false;
 
-		filter = terrain.AddComponent (typeof(MeshFilter)) as MeshFilter;
+		filter = terrain.AddComponent<MeshFilter> ();
 
 		List<Vector3> vertices = new List<Vector3> ();
 		List<int> triangles = new List<int> ();
