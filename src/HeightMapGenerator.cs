@@ -23,10 +23,10 @@ public class HeightMapGenerator : MonoBehaviour {
 		int height = scaleMaps [0, 0].Height-1;
 
 		using System.Drawing.Bitmap finalMap = new System.Drawing.Bitmap (8192, 4096);
-		for (int width1 = 0; width1 < finalMap.Width; width1++) {
-			for (int height1 = 0; height1 < finalMap.Height; height1++) {
-				float x = (float) width1 / (float) finalMap.Width;
-				float y = (float) height1 / (float) finalMap.Height;
+		for (int finalX = 0; finalX < finalMap.Width; finalX++) {
+			for (int finalY = 0; finalY < finalMap.Height; finalY++) {
+				float x = (float) finalX / finalMap.Width;
+				float y = (float) finalY / finalMap.Height;
 
 				int xBis = (int)(x * originalMap.Width);
 				int yBis = (int)(y * originalMap.Height);
@@ -43,10 +43,10 @@ public class HeightMapGenerator : MonoBehaviour {
 				// Pure red tile pixels take height from the original map's brightness in red; all
 				// others get blue 255 and an inverted brightness in red.
 				if (usedPixel.R == 255 && usedPixel.G == 0) {
-					finalMap.SetPixel (width1, height1, System.Drawing.Color.FromArgb ((int)(originalPixel.GetBrightness () * 255.0f), 0, 0));
+					finalMap.SetPixel (finalX, finalY, System.Drawing.Color.FromArgb ((int)(originalPixel.GetBrightness () * 255.0f), 0, 0));
 				}
 				else {
-					finalMap.SetPixel (width1, height1, System.Drawing.Color.FromArgb ((int)((1 - usedPixel.GetBrightness ()) * 255.0f), 0, 255));
+					finalMap.SetPixel (finalX, finalY, System.Drawing.Color.FromArgb ((int)((1 - usedPixel.GetBrightness ()) * 255.0f), 0, 255));
 				}
 			}
 		}
