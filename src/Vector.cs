@@ -59,8 +59,7 @@ public class Vector
 		if (dot < -1.0f) {
 			dot = -1.0f;
 		}
-		float angle = Mathf.Acos (dot) * Mathf.Sign (selfZeroZ.x () * otherZeroZ.y () - selfZeroZ.y () * otherZeroZ.x ());
-		return angle;
+		return Mathf.Acos (dot) * Mathf.Sign (selfZeroZ.x () * otherZeroZ.y () - selfZeroZ.y () * otherZeroZ.x ());
 	}
 
 	public static Vector operator *(Vector v, float val) {
