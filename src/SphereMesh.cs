@@ -351,14 +351,14 @@ public class SphereMesh : MonoBehaviour
             float V = a._2 / height * Mathf.PI;
             // Each outline point is pushed outward to radius 1.1 and inward to 0.9, and the two
             // become consecutive vertices 2i+1 and 2i+2.
-            float ray = 1.1f;
-            float x = ray * Mathf.Cos(U) * Mathf.Sin(V);
-            float y = ray * Mathf.Cos(V);
-            float z = ray * Mathf.Sin(U) * Mathf.Sin(V);
-            ray = 0.9f;
-            float x2 = ray * Mathf.Cos(U) * Mathf.Sin(V);
-            float y2 = ray * Mathf.Cos(V);
-            float z2 = ray * Mathf.Sin(U) * Mathf.Sin(V);
+            float radius = 1.1f;
+            float x = radius * Mathf.Cos(U) * Mathf.Sin(V);
+            float y = radius * Mathf.Cos(V);
+            float z = radius * Mathf.Sin(U) * Mathf.Sin(V);
+            radius = 0.9f;
+            float x2 = radius * Mathf.Cos(U) * Mathf.Sin(V);
+            float y2 = radius * Mathf.Cos(V);
+            float z2 = radius * Mathf.Sin(U) * Mathf.Sin(V);
             text += "v " + x + " " + y + " " + z + "\n";
             text += "v " + x2 + " " + y2 + " " + z2 + "\n";
         }
