@@ -120,12 +120,12 @@ public abstract class FireManagement
             {
                 panelsAndButtons[2]._2.SetActive(true);
 
-                GameObject newCIWSModel = UnityEngine.Object.Instantiate(CIWSModel, panelsAndButtons[2]._1.transform);
-                newCIWSModel.GetComponent<RectTransform>().sizeDelta = new Vector2(0, 0);
-                newCIWSModel.transform.localPosition = new Vector3(0, -k * newCIWSModel.GetComponent<RectTransform>().rect.height);
-                newCIWSModel.transform.Find("Name").GetComponent<Text>().text = tuple._1.getName();
+                GameObject newCIWS = UnityEngine.Object.Instantiate(CIWSModel, panelsAndButtons[2]._1.transform);
+                newCIWS.GetComponent<RectTransform>().sizeDelta = new Vector2(0, 0);
+                newCIWS.transform.localPosition = new Vector3(0, -k * newCIWS.GetComponent<RectTransform>().rect.height);
+                newCIWS.transform.Find("Name").GetComponent<Text>().text = tuple._1.getName();
                 // adjoindre toutes les données du dispositif concerné
-                newCIWSModel.GetComponent<CIWSBehaviour>().data = (CIWSModuleData)tuple._2;
+                newCIWS.GetComponent<CIWSBehaviour>().data = (CIWSModuleData)tuple._2;
 
                 k++;
             }
